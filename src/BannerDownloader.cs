@@ -1,0 +1,46 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BannerDownloader : MonoBehaviour
+{
+    public string[] urls;
+    public GameObject myImageGO;
+
+    void Awake()
+    {
+        // Any system language other than Turkish falls back to the first URL, so the array needs
+        // at least two entries.
+        if (Application.systemLanguage.ToString() == "Turkish")
+        {
+            StartCoroutine(LoadImage(urls[1]));
+        }
+        else
+        {
+            StartCoroutine(LoadImage(urls[0]));
+        }
+
+    }
+
+    IEnumerator LoadImage(string loadedURL)
+    {
+        // This placeholder texture is replaced by the downloaded one before use.
+        Texture2D temp = new Texture2D(0, 0);
+
+        WWW www = new WWW(loadedURL);
+        yield return www;
+
+        // If the download fails, texture is still read and the sprite is built from whatever the
+        // request returns.
+        temp = www.texture;
+
+        Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));
+
+        Transform thumb = myImageGO.transform;
+        thumb.GetComponent<Image>().sprite = sprite;
+    }
+
+
+
+
+}
