@@ -57,8 +57,6 @@ public class GameController : MonoBehaviour
     {
         MultiplierImage.fillAmount = (float)SpinnerControl.spinCounter / (float)maxFill;
 
-        // Exact equality with 1 holds only when spinCounter equals maxFill; overshooting past it
-        // gives a value above 1 and the text stays hidden.
         if(MultiplierImage.fillAmount == 1)
         {
             TM.ShowUpgradeFillAmountText();
