@@ -174,8 +174,8 @@ public class Scene
     /// <summary>Taps a button on screen as Unity's event system does, then runs a frame.</summary>
     public void Click(string name)
     {
-        var go = objects.FirstOrDefault(o => o.name == name && o.GetComponent<Button>() != null);
-        if (go == null || State(go) == "hidden")
+        var go = Find(name);
+        if (go?.GetComponent<Button>() == null || State(go) == "hidden")
         {
             Console.WriteLine("no button on screen: " + name);
             return;
@@ -226,6 +226,8 @@ public class Scene
         var sprite = image.overrideSprite ?? image.sprite;
         return sprite == null ? "shown" : sprite.name != "" ? sprite.name : "image " + sprite.rect.width + "x" + sprite.rect.height;
     }
+
+    public GameObject Find(string name) => objects.FirstOrDefault(o => o.name == name);
 
     GameObject Make(string name, GameObject parent = null)
     {

@@ -152,7 +152,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static readonly float deltaTime = 0.02f;
+        // 64 frames a second: a power of two, so whole seconds add up exactly.
+        public static readonly float deltaTime = 1f / 64;
     }
 
     public class WaitForSeconds
