@@ -248,19 +248,15 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
     }
 
-    public enum SystemLanguage { English, Turkish, Unknown }
+    public enum SystemLanguage { Turkish, Unknown }
 
     public static class Application
     {
         /// <summary>The build's bundle identifier, set by the host.</summary>
         public static string identifier = "";
 
-        public static SystemLanguage systemLanguage => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
-        {
-            "tr" => SystemLanguage.Turkish,
-            "en" => SystemLanguage.English,
-            _ => SystemLanguage.Unknown,
-        };
+        public static SystemLanguage systemLanguage =>
+            CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "tr" ? SystemLanguage.Turkish : SystemLanguage.Unknown;
 
         // There is no browser here: the link is printed.
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);

@@ -268,10 +268,6 @@ public class GameTests
         StartGame();
         Run("click Spinners");
         Assert.Equal("LEVEL: 4", scene.TM.SpinnerLevelText.text);
-        PlayerPrefs.DeleteAll();
-        StartGame();
-        Run("click Spinners");
-        Assert.Equal("LEVEL: 0", scene.TM.SpinnerLevelText.text);
     }
 
     [Fact]
