@@ -30,8 +30,12 @@ public class BannerDownloader : MonoBehaviour
         WWW www = new WWW(loadedURL);
         yield return www;
 
-        // If the download fails, texture is still read and the sprite is built from whatever the
-        // request returns.
+        // A failed download leaves the banner as it is.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            yield break;
+        }
+
         temp = www.texture;
 
         Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));

@@ -20,6 +20,11 @@ public class ImageDownloader : MonoBehaviour
         WWW www = new WWW(loadedURL);
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            yield break;
+        }
+
         temp = www.texture;
 
         // The pivot is the image centre and the sprite covers the whole downloaded texture.

@@ -20,6 +20,11 @@ public class SimpleJSONRequest : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            yield break;
+        }
+
         JSONNode list = JSON.Parse(www.text)["apps"];
         apps = new string[list.Count];
         for (int i = 0; i < list.Count; i++)

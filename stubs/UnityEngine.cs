@@ -348,10 +348,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Downloads a file:// or http(s) URL when created; a failed download gives no bytes.</summary>
+    /// <summary>Downloads a file:// or http(s) URL when created; a failed download gives no bytes and an error.</summary>
     public class WWW
     {
         readonly byte[] bytes;
+        public readonly string error;
 
         public WWW(string url)
         {
@@ -360,9 +361,10 @@ namespace UnityEngine
                 var uri = new Uri(url);
                 bytes = uri.IsFile ? File.ReadAllBytes(uri.LocalPath) : new HttpClient().GetByteArrayAsync(uri).Result;
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 bytes = new byte[0];
+                error = e.GetBaseException().Message;
             }
         }
 
