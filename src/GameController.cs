@@ -55,7 +55,7 @@ public class GameController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        MultiplierImage.fillAmount = (float)SpinnerControl.spinCounter / (float)maxFill;
+        MultiplierImage.fillAmount = SpinnerControl.spinCounter / maxFill;
 
         if(MultiplierImage.fillAmount == 1)
         {

@@ -55,7 +55,7 @@ public class ShopManager : MonoBehaviour
         BackToGameImage.color = tempColor;
         BackToGameImage.raycastTarget = false;
 
-        thisColor = (Color32)transform.GetComponent<Image>().color;
+        thisColor = transform.GetComponent<Image>().color;
         Pink = new Color32(221, 26, 143, 255);
         Blue = new Color32(0, 160, 255, 255);
         Grey = new Color32(90, 90, 90, 255);
