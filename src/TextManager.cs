@@ -33,7 +33,7 @@ public class TextManager : MonoBehaviour
         if(PPM.LoadCoinsAmount() >= 1000)
 		{
 			float NewScore = PPM.LoadCoinsAmount();
-			CoinsText.text = (NewScore/1000f).ToString("###.#") + "k";;
+			CoinsText.text = (NewScore/1000f).ToString("###.#") + "k";
 		}
 		else
 		{
@@ -63,7 +63,7 @@ public class TextManager : MonoBehaviour
 		if(PPM.LoadCoinsAmount() >= 1000)
 		{
 			float NewScore = PPM.LoadCoinsAmount();
-			CoinsText.text = (NewScore/1000f).ToString("###.#") + "k";;
+			CoinsText.text = (NewScore/1000f).ToString("###.#") + "k";
 		}
 		else
 		{
@@ -86,7 +86,7 @@ public class TextManager : MonoBehaviour
 		if(SpinnerControl.spinCounter >= 1000)
 		{
 			float NewScore = SpinnerControl.spinCounter;
-			SpinsAmountText.text = (NewScore/1000f).ToString("###.#") + "k";;
+			SpinsAmountText.text = (NewScore/1000f).ToString("###.#") + "k";
 		}
 		else
 		{
@@ -106,7 +106,7 @@ public class TextManager : MonoBehaviour
 		if(SpinnerControl.spinCounter * (int)Mathf.Pow(2, GameController.multiplier) >= 1000)
 		{
 			float FinalSpins = SpinnerControl.spinCounter * (int)Mathf.Pow(2, GameController.multiplier);
-			CoinsToCollectText.text = (FinalSpins/1000f).ToString("###.#") + "k";;
+			CoinsToCollectText.text = (FinalSpins/1000f).ToString("###.#") + "k";
 		}
 		else
 		{
@@ -128,7 +128,7 @@ public class TextManager : MonoBehaviour
 		if(UpgradeManager.speedUpgradePrice >= 1000)
 		{
 			float NewScore = UpgradeManager.speedUpgradePrice;
-			UpgradeSpeedPriceText.text = (NewScore/1000f).ToString("###.#") + "k";;
+			UpgradeSpeedPriceText.text = (NewScore/1000f).ToString("###.#") + "k";
 		}
 		else
 		{
@@ -145,7 +145,7 @@ public class TextManager : MonoBehaviour
 		if(UpgradeManager.greaseUpgradePrice >= 1000)
 		{
 			float NewScore = UpgradeManager.greaseUpgradePrice;
-			UpgradeGreasePriceText.text = (NewScore/1000f).ToString("###.#") + "k";;
+			UpgradeGreasePriceText.text = (NewScore/1000f).ToString("###.#") + "k";
 		}
 		else
 		{
@@ -164,7 +164,7 @@ public class TextManager : MonoBehaviour
 		if(UpgradeManager.restlessUpgradePrice >= 1000)
 		{
 			float NewScore = UpgradeManager.restlessUpgradePrice;
-			UpgradeRestlessPriceText.text = (NewScore/1000f).ToString("###.#") + "k";;
+			UpgradeRestlessPriceText.text = (NewScore/1000f).ToString("###.#") + "k";
 		}
 		else
 		{
