@@ -24,9 +24,6 @@ public class BannerDownloader : MonoBehaviour
 
     IEnumerator LoadImage(string loadedURL)
     {
-        // This placeholder texture is replaced by the downloaded one before use.
-        Texture2D temp = new Texture2D(0, 0);
-
         WWW www = new WWW(loadedURL);
         yield return www;
 
@@ -36,12 +33,11 @@ public class BannerDownloader : MonoBehaviour
             yield break;
         }
 
-        temp = www.texture;
+        Texture2D temp = www.texture;
 
         Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));
 
-        Transform thumb = myImageGO.transform;
-        thumb.GetComponent<Image>().sprite = sprite;
+        myImageGO.GetComponent<Image>().sprite = sprite;
     }
 
 

@@ -15,8 +15,6 @@ public class ImageDownloader : MonoBehaviour
 
     IEnumerator LoadImage(string loadedURL)
     {
-        Texture2D temp = new Texture2D(0, 0);
-
         WWW www = new WWW(loadedURL);
         yield return www;
 
@@ -25,12 +23,11 @@ public class ImageDownloader : MonoBehaviour
             yield break;
         }
 
-        temp = www.texture;
+        Texture2D temp = www.texture;
 
         // The pivot is the image centre and the sprite covers the whole downloaded texture.
         Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));
 
-        Transform thumb = myImageGO.transform;
-        thumb.GetComponent<Image>().sprite = sprite;
+        myImageGO.GetComponent<Image>().sprite = sprite;
     }
 }
