@@ -123,9 +123,9 @@ public class PlayerPrefsManager : MonoBehaviour
     /// The time is stored as the text of DateTime.ToBinary, and only RestlessEarningManager parses
     /// it back with long.TryParse.
     /// </summary>
-    public void SaveExitTime(string T)
+    public void SaveExitTime(string exitTime)
     {
-        PlayerPrefs.SetString("EXITDATETIME", T);
+        PlayerPrefs.SetString("EXITDATETIME", exitTime);
     }
     public string LoadExitTime()
     {
